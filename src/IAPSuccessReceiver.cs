@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SceneManagement;
+using UnityEngine.Purchasing;
+using UnityEngine.Events;
+public class IAPSuccessReceiver : MonoBehaviour {
+
+	/// <summary>
+	/// Purchase callback; name and quantity are ignored and only the id is passed on.
+	/// </summary>
+	public void OnSuccess( string name, string id, float quantity ){
+		Debug.Log ("IAP SUCCRESS RCVD : id >> " + id);
+		OnPurchaseSuccess (id);
+
+		}
+	public void OnPurchaseSuccess(string id){
+		Debug.Log ("IAP SUCCRESS RCVD : id >> " + id);
+
+		// Both product branches are empty, so a purchase changes no saved value; Save only writes
+		// what is already pending.
+		if(id == "android.test.purchased"){
+			
+		}
+		if(id == "com.jtc.removeads"){
+
+		}
+
+
+		PlayerPrefs.Save ();
+	}
+
+	void OnEnable(){
+		
+	}
+	void OnDisable(){
+		
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class bounce : MonoBehaviour {
+    public GameObject cc;
+	// Use this for initialization
+	void Start () {
+	
+	}
+    public void OnTriggerEnter(Collider col)
+    {
+        if(col.gameObject.transform.parent.root.gameObject.tag.Contains("Player"))
+        {
+            Debug.Log("In here : " + col.gameObject.transform.parent.root.gameObject.name);
+            cc = col.gameObject;
+            // cc keeps the collider so kk, run a few milliseconds later, can find the car's root
+            // Rigidbody.
+            this.Invoke("kk", 0.002f);
+        }
+    }
+    public void kk2()
+    {
+        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().angularDrag = 0;
+    }
+    public void kk()
+    {
+        // Heavy angular drag damps spinning through the launch; kk2 restores zero drag three
+        // seconds later.
+        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().angularDrag = 50;
+
+        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.parent.root.gameObject.transform.forward*75000, ForceMode.Impulse);
+        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.parent.root.gameObject.transform.up * 44000, ForceMode.Impulse );
+
+        this.Invoke("kk2",3);
+    
+    }
+    // Update is called once per frame
+    void Update () {
+	
+	}
+}
