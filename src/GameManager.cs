@@ -433,19 +433,18 @@ public class GameManager : MonoBehaviour{
 		PauseDialog.SetActive (false);
 	}
 
-	/// <summary>
-	/// Pause shows an interstitial even when RemoveAds is set, unlike the other handlers.
-	/// </summary>
 	public void Pause(){
-		ConsoliAds.Instance.ShowInterstitial (3);
+		if (PlayerPrefs.GetInt ("RemoveAds")!=1) {
+			ConsoliAds.Instance.ShowInterstitial (3);
+		}
 		Player.GetComponent<Rigidbody>().isKinematic = true;
 		aud.PlayOneShot (OnButtonClick);
 		AudioListener.pause = true;
 		PauseDialog.SetActive (true);
 		GameAnalytics.NewDesignEvent ("UI-Pause Panel-Pause Button Pressed");
-		// Throws if no object is tagged "text". Each loop pass hides the first active match, so
-		// all of them end up hidden.
-		if (GameObject.FindGameObjectWithTag ("text").activeInHierarchy) {
+		// Only active popups are found, none when nothing is on screen. Each loop pass hides the
+		// first active match, so all of them end up hidden.
+		if (GameObject.FindGameObjectWithTag ("text") != null) {
 			GameObject[] texts = GameObject.FindGameObjectsWithTag ("text");
 		      
 			for (int i=0; i<texts.Length; i++) {

@@ -17,13 +17,12 @@ public class IAPSuccessReceiver : MonoBehaviour {
 	public void OnPurchaseSuccess(string id){
 		Debug.Log ("IAP SUCCRESS RCVD : id >> " + id);
 
-		// Both product branches are empty, so a purchase changes no saved value; Save only writes
-		// what is already pending.
+		// Both the remove-ads product and the store's test product remove the ads.
 		if(id == "android.test.purchased"){
-			
+			PlayerPrefs.SetInt ("RemoveAds",1);
 		}
 		if(id == "com.jtc.removeads"){
-
+			PlayerPrefs.SetInt ("RemoveAds",1);
 		}
 
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Events;
+using GameAnalyticsSDK;
 
 
 /// <summary>
@@ -45,6 +46,7 @@ public class InvokeEventsOnEnable : MonoBehaviour {
 	}
 
 	public void ReportDesignEvent(string eventSyntax){
+		GameAnalytics.NewDesignEvent (eventSyntax);
 	}
 
 
