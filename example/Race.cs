@@ -69,7 +69,7 @@ public static class Race
 				"focus" => ("OnApplicationFocus", true),
 				_ => throw new ArgumentException("app pause|resume|blur|focus"),
 			};
-			foreach (var o in Engine.objects.Where(o => o.activeInHierarchy).ToList()) o.SendMessage(message, value);
+			Broadcast(message, value);
 			return;
 		}
 		if (game == null) throw new ArgumentException("no race is loaded: type play N");
@@ -107,6 +107,12 @@ public static class Race
 
 	static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
 
+	/// <summary>A message that the engine sends to every active object.</summary>
+	static void Broadcast(string message, object value = null)
+	{
+		foreach (var o in Engine.objects.Where(o => o.activeInHierarchy).ToList()) o.SendMessage(message, value);
+	}
+
 	static void Frame()
 	{
 		Engine.Frame(1 / 60f);
@@ -122,7 +128,7 @@ public static class Race
 
 	static void Show()
 	{
-		foreach (var o in Engine.objects.Where(o => o.activeInHierarchy).ToList()) o.SendMessage("OnGUI");
+		Broadcast("OnGUI");
 		if (game == null)
 		{
 			Console.WriteLine($"scene {Application.loadedLevel} (menu), level {LevelManager.Instance.currentLevel.LevelNumber} held: type play N");
