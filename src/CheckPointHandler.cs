@@ -14,7 +14,7 @@ public class CheckPointHandler : MonoBehaviour {
     
 	public void OnTriggerEnter( Collider col)
     {
-        if(col.gameObject.transform.parent.root.gameObject.tag.Contains("Player"))
+        if(col.gameObject.transform.root.gameObject.tag.Contains("Player"))
         {
             if(!isLast)
             {
@@ -29,7 +29,7 @@ public class CheckPointHandler : MonoBehaviour {
                 gameObject.transform.root.gameObject.SetActive(false);
             }
         }else 
-        if (col.gameObject.transform.parent.root.gameObject.tag.Contains("CarAI"))
+        if (col.gameObject.transform.root.gameObject.tag.Contains("CarAI"))
             {
             // Only the last checkpoint matters for AI cars; reaching it first means a loss.
             if (isLast)

@@ -351,9 +351,8 @@ public class GameManager : MonoBehaviour{
 			Stars [1].SetActive (true);
 			Stars [2].SetActive (true);
 		}
-		// Every level from 8 upward writes the same Level9Star key.
 		if (level >= 8) {
-        PlayerPrefs.SetInt ("Level9Star",1);
+        PlayerPrefs.SetInt ("Level" + (level + 1) + "Star",1);
 			Stars [0].SetActive (true);
 			Stars [1].SetActive (true);
 			Stars [2].SetActive (true);
@@ -377,9 +376,9 @@ public class GameManager : MonoBehaviour{
     public void next(){
 	Player.GetComponent<Rigidbody>().isKinematic = true;
 	aud.PlayOneShot (OnButtonClick);
-	// Caps the next level number at 9, so winning level 9 or higher replays level 9. The scene at
-	// build index 1 is loaded with time and audio restored.
-	Player.GetComponent<Rigidbody>().isKinematic = true;Time.timeScale = 1f; if (LevelManager.Instance.currentLevel.LevelNumber >= 9) {LevelManager.Instance.currentLevel.LevelNumber = 9; } if (LevelManager.Instance.currentLevel.LevelNumber < 9) {LevelManager.Instance.currentLevel.LevelNumber = LevelManager.Instance.currentLevel.LevelNumber + 1; } AudioListener.pause = false; lev = 1;Application.LoadLevel(1);}
+	// Caps the next level number at 11, the last level, so winning level 11 replays it. The scene
+	// at build index 1 is loaded with time and audio restored.
+	Player.GetComponent<Rigidbody>().isKinematic = true;Time.timeScale = 1f; if (LevelManager.Instance.currentLevel.LevelNumber >= 11) {LevelManager.Instance.currentLevel.LevelNumber = 11; } if (LevelManager.Instance.currentLevel.LevelNumber < 11) {LevelManager.Instance.currentLevel.LevelNumber = LevelManager.Instance.currentLevel.LevelNumber + 1; } AudioListener.pause = false; lev = 1;Application.LoadLevel(1);}
 	public void HomePause(){
 		Player.GetComponent<Rigidbody>().isKinematic = true;
 		aud.PlayOneShot (OnButtonClick);

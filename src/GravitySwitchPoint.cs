@@ -7,10 +7,10 @@ public class GravitySwitchPoint : MonoBehaviour {
 		
 	}
 	/// <summary>
-	/// Uses parent.root, so a collider with no parent throws here.
+	/// Turns on the gravitySwitch of the entering collider's root body.
 	/// </summary>
 	public void OnTriggerEnter(Collider col){
-		col.gameObject.transform.parent.root.gameObject.GetComponent<gravitySwitch> ().enabled = true;
+		col.gameObject.transform.root.gameObject.GetComponent<gravitySwitch> ().enabled = true;
 	}
 	// Update is called once per frame
 	void Update () {

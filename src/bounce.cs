@@ -8,9 +8,9 @@ public class bounce : MonoBehaviour {
 	}
     public void OnTriggerEnter(Collider col)
     {
-        if(col.gameObject.transform.parent.root.gameObject.tag.Contains("Player"))
+        if(col.gameObject.transform.root.gameObject.tag.Contains("Player"))
         {
-            Debug.Log("In here : " + col.gameObject.transform.parent.root.gameObject.name);
+            Debug.Log("In here : " + col.gameObject.transform.root.gameObject.name);
             cc = col.gameObject;
             // cc keeps the collider so kk, run a few milliseconds later, can find the car's root
             // Rigidbody.
@@ -19,16 +19,16 @@ public class bounce : MonoBehaviour {
     }
     public void kk2()
     {
-        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().angularDrag = 0;
+        cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().angularDrag = 0;
     }
     public void kk()
     {
         // Heavy angular drag damps spinning through the launch; kk2 restores zero drag three
         // seconds later.
-        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().angularDrag = 50;
+        cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().angularDrag = 50;
 
-        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.parent.root.gameObject.transform.forward*75000, ForceMode.Impulse);
-        cc.gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.parent.root.gameObject.transform.up * 44000, ForceMode.Impulse );
+        cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.root.gameObject.transform.forward*75000, ForceMode.Impulse);
+        cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.root.gameObject.transform.up * 44000, ForceMode.Impulse );
 
         this.Invoke("kk2",3);
     

@@ -15,6 +15,8 @@ public class carhelper : MonoBehaviour {
 
     
     GameObject obj;
+    // The car root, kept from Start: riding a Shard makes the Shard's root this object's root.
+    GameObject car;
     public GameObject appeartext;
     public GameObject Canvass;
     public GameObject SubmarineControls;
@@ -25,12 +27,12 @@ public class carhelper : MonoBehaviour {
     public bool rotate;
     // Use this for initialization
     void Start () {
-
+        car = gameObject.transform.root.gameObject;
         
     }
 	void Update () {
         
-        if(gameObject.transform.root.gameObject.GetComponent<Animation>().isActiveAndEnabled)
+        if(car.GetComponent<Animation>().isActiveAndEnabled)
         {
             // Grows 0.05 per frame while the root animation plays, so 60 frames give 3.
             Spins = Spins + 0.05f;
@@ -39,10 +41,11 @@ public class carhelper : MonoBehaviour {
        
         // Runs once when the animation stops after playing; clearing IsRotate keeps the tail-spin
         // text from repeating.
-        if ( ! gameObject.transform.root.gameObject.GetComponent<Animation>().isActiveAndEnabled && IsRotate == true)
+        if ( ! car.GetComponent<Animation>().isActiveAndEnabled && IsRotate == true)
         {
             obj = Instantiate(appeartext, Canvass.transform);
             obj.GetComponent<Text>().text = "Tail Spins :" + Spins.ToString("00") + " Secs";
+            Spins = 0;
             this.Invoke("kill", 1f);
             IsRotate = false;
         }
@@ -56,9 +59,9 @@ public class carhelper : MonoBehaviour {
             {
                 // Within 25 units above a Shard, the car snaps to the hit point, turns kinematic
                 // and is parented to the Shard's root so it moves with it.
-                gameObject.transform.root.gameObject.transform.position = hit.point;
-                gameObject.transform.root.gameObject.GetComponent<Rigidbody>().isKinematic = true;
-                gameObject.transform.root.gameObject.transform.SetParent(hit.collider.gameObject.transform.root.gameObject.transform);
+                car.transform.position = hit.point;
+                car.GetComponent<Rigidbody>().isKinematic = true;
+                car.transform.SetParent(hit.collider.gameObject.transform.root.gameObject.transform);
             }
             if (hit.collider.gameObject.tag.Contains("CarMode") && offsetDistance <5 && rotate == false )
             {
@@ -69,10 +72,10 @@ public class carhelper : MonoBehaviour {
                 // free rotation and car mass.
                 SubmarineControls.SetActive(false);
                 carControls.SetActive(true);
-                gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().freezeRotation = false;
-                gameObject.transform.parent.root.gameObject.GetComponent<Rigidbody>().mass = 1350;
-                gameObject.transform.parent.root.gameObject.GetComponent<RCC_CarControllerV3>().enabled = true;
-                gameObject.transform.parent.root.gameObject.GetComponent<ShipController>().enabled = false;
+                car.GetComponent<Rigidbody>().freezeRotation = false;
+                car.GetComponent<Rigidbody>().mass = 1350;
+                car.GetComponent<RCC_CarControllerV3>().enabled = true;
+                car.GetComponent<ShipController>().enabled = false;
 
             }else
                 if ( jump == true && offsetDistance < 2)
@@ -81,8 +84,8 @@ public class carhelper : MonoBehaviour {
                
                 // Flags go to the carhelper on the root's second child, which need not be this
                 // one.
-                gameObject.transform.root.gameObject.transform.GetChild(1).GetComponent<carhelper>().jump = true;
-                gameObject.transform.root.gameObject.transform.GetChild(1).GetComponent<carhelper>().rotate = false;
+                car.transform.GetChild(1).GetComponent<carhelper>().jump = true;
+                car.transform.GetChild(1).GetComponent<carhelper>().rotate = false;
               
                 gameObject.transform.parent.gameObject.GetComponent<test>().enabled = false;
 
@@ -92,10 +95,10 @@ public class carhelper : MonoBehaviour {
             {
 
 
-                gameObject.transform.root.gameObject.transform.GetChild(1).GetComponent<carhelper>().jump = true;
-                gameObject.transform.root.gameObject.transform.GetChild(1).GetComponent<carhelper>().rotate = false;
+                car.transform.GetChild(1).GetComponent<carhelper>().jump = true;
+                car.transform.GetChild(1).GetComponent<carhelper>().rotate = false;
              
-               gameObject.transform.parent.root.gameObject.GetComponent<test>().enabled = true;
+               car.GetComponent<test>().enabled = true;
 
             }
 
@@ -116,7 +119,7 @@ public class carhelper : MonoBehaviour {
 
 
           
-                gameObject.transform.root.gameObject.GetComponent<Animation>().enabled = false;
+                car.GetComponent<Animation>().enabled = false;
 
 
             }else
@@ -137,9 +140,9 @@ public class carhelper : MonoBehaviour {
                 isjumping = false;
             }
             
-            if (obj != null)
+            if (obj != null && !IsInvoking("kill"))
             {
-                // Queues another kill every frame while a text exists; kill removes whatever obj
+                // Queues a kill while a text exists and none is pending; kill removes whatever obj
                 // refers to when it runs.
                 this.Invoke("kill", 3f);
             }

@@ -40,6 +40,7 @@ namespace UnityEngine
 			invokes.Clear();
 		}
 		internal static void Later(MonoBehaviour target, string method, float seconds) => invokes.Add((Time.time + seconds, target, method));
+		internal static bool Pending(MonoBehaviour target, string method) => invokes.Exists(i => i.target == target && i.method == method);
 		static List<MonoBehaviour> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
 
 		/// <summary>Awake (then OnEnable) once for each behaviour of an active object, as a scene load does.</summary>
@@ -115,6 +116,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public void Invoke(string method, float seconds) => Engine.Later(this, method, seconds);
+		public bool IsInvoking(string method) => Engine.Pending(this, method);
 
 		internal void Wake()
 		{

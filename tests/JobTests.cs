@@ -158,6 +158,8 @@ public class JobTests
 		var z = Car.transform.position.z;
 		Run("frames 10");
 		Assert.True(Car.transform.position.z > z);
+		Run("spin", "frames 60", "fly 1", "frames 2");
+		Assert.Equal(new[] { "Tail Spins :03 Secs" }, Popups);
 	}
 
 	[Fact]
@@ -307,10 +309,12 @@ public class JobTests
 	}
 
 	[Fact]
-	public void NextStopsAtLevelNine()
+	public void NextStopsAtTheLastLevel()
 	{
+		Run("play 9", "click next");
+		Assert.Equal(10, LevelManager.Instance.currentLevel.LevelNumber);
 		Run("play 11", "click next");
-		Assert.Equal(9, LevelManager.Instance.currentLevel.LevelNumber);
+		Assert.Equal(11, LevelManager.Instance.currentLevel.LevelNumber);
 	}
 
 	[Fact]
