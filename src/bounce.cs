@@ -12,25 +12,25 @@ public class bounce : MonoBehaviour {
         {
             Debug.Log("In here : " + col.gameObject.transform.root.gameObject.name);
             cc = col.gameObject;
-            // cc keeps the collider so kk, run a few milliseconds later, can find the car's root
-            // Rigidbody.
-            this.Invoke("kk", 0.002f);
+            // cc keeps the collider so Launch, run a few milliseconds later, can find the car's
+            // root Rigidbody.
+            this.Invoke("Launch", 0.002f);
         }
     }
-    public void kk2()
+    public void RestoreDrag()
     {
         cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().angularDrag = 0;
     }
-    public void kk()
+    public void Launch()
     {
-        // Heavy angular drag damps spinning through the launch; kk2 restores zero drag three
-        // seconds later.
+        // Heavy angular drag damps spinning through the launch; RestoreDrag sets zero drag again
+        // three seconds later.
         cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().angularDrag = 50;
 
         cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.root.gameObject.transform.forward*75000, ForceMode.Impulse);
         cc.gameObject.transform.root.gameObject.GetComponent<Rigidbody>().AddForce(cc.gameObject.transform.root.gameObject.transform.up * 44000, ForceMode.Impulse );
 
-        this.Invoke("kk2",3);
+        this.Invoke("RestoreDrag",3);
     
     }
     // Update is called once per frame

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class gravityhold : MonoBehaviour {
 	public GameObject obj;
-	bool isit=true;
+	bool isFirstEntry=true;
 	// Use this for initialization
 	void Start () {
 		
@@ -14,7 +14,7 @@ public class gravityhold : MonoBehaviour {
 	public void OnTriggerEnter(Collider col){
 		// Only the first entry ever captures obj and freezes it; later entries still schedule the
 		// unfreeze for that first body.
-		if (isit == true) {
+		if (isFirstEntry == true) {
 			obj = col.gameObject.transform.root.gameObject;
 		Debug.Log ("HERE IS IT");
 
@@ -22,13 +22,13 @@ public class gravityhold : MonoBehaviour {
 		col.gameObject.transform.root.gameObject.GetComponent<Rigidbody> ().useGravity = false;
 		col.gameObject.transform.root.gameObject.GetComponent<gravitySwitch> ().enabled=false;
 
-			isit = false;
+			isFirstEntry = false;
 		}
 		// Frees the body again after 0.02 seconds, which drops its velocity on entry.
-		Invoke("toooo",0.02f);
+		Invoke("Unfreeze",0.02f);
 
 	}
-	public void toooo(){
+	public void Unfreeze(){
 		obj.gameObject.transform.root.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 	}
 	public void OnTriggerExit(Collider col){
