@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour{
 	/// <summary>
 	/// Static counter of wins across scenes, used to space out the "enjoying the game" prompt.
 	/// </summary>
-	public static int i;
+	public static int wins;
 	public static int level=4;
 	public static int lev;
 	public AudioSource aud;
@@ -364,13 +364,13 @@ public class GameManager : MonoBehaviour{
 			PlayerPrefs.SetInt("OpenLevels", PlayerPrefs.GetInt("OpenLevels") + 1);
 		}
 
-		// The prompt shows on the third win counted by i, then i restarts from 1 after the
+		// The prompt shows on the third win counted by wins, then wins restarts from 1 after the
 		// increment below.
-		if (i == 2 && PlayerPrefs.GetInt ("Rate") != 1){
+		if (wins == 2 && PlayerPrefs.GetInt ("Rate") != 1){
 			EnjoyingGame.SetActive (true);
-			i = 0;
+			wins = 0;
 		}
-		i++;
+		wins++;
 		WinDailog.SetActive (true);
 	}
     public void next(){

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GlassBreaker : MonoBehaviour {
 	Vector3 vel;
     
-    BreakGlass g;
+    BreakGlass glass;
     void FixedUpdate()
     {
        
@@ -14,21 +14,21 @@ public class GlassBreaker : MonoBehaviour {
     void OnCollisionEnter(Collision col)
     { if (col.gameObject.GetComponent<BreakGlass>() != null )
         {
-            g = col.gameObject.GetComponent<BreakGlass>();
-            this.GetComponent<Rigidbody>().velocity = vel * g.SlowdownCoefficient;
-            if (g.BreakByVelocity)
+            glass = col.gameObject.GetComponent<BreakGlass>();
+            this.GetComponent<Rigidbody>().velocity = vel * glass.SlowdownCoefficient;
+            if (glass.BreakByVelocity)
             {
-                if (col.relativeVelocity.magnitude >= g.BreakVelocity)
+                if (col.relativeVelocity.magnitude >= glass.BreakVelocity)
                 {
                     col.gameObject.GetComponent<BreakGlass>().BreakIt();
                     // Return so the impulse test cannot call BreakIt a second time.
                     return;
                 }
             }
-            if (g.BreakByImpulse)
+            if (glass.BreakByImpulse)
             {
 
-                if (col.relativeVelocity.magnitude * this.GetComponent<Rigidbody>().mass >= g.BreakImpulse)
+                if (col.relativeVelocity.magnitude * this.GetComponent<Rigidbody>().mass >= glass.BreakImpulse)
                 {
                     col.gameObject.GetComponent<BreakGlass>().BreakIt();
                 }

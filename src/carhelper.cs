@@ -14,7 +14,7 @@ public class carhelper : MonoBehaviour {
     public float Spins;
 
     
-    GameObject obj;
+    GameObject popup;
     // The car root, kept from Start: riding a Shard makes the Shard's root this object's root.
     GameObject car;
     public GameObject appeartext;
@@ -43,8 +43,8 @@ public class carhelper : MonoBehaviour {
         // text from repeating.
         if ( ! car.GetComponent<Animation>().isActiveAndEnabled && IsRotate == true)
         {
-            obj = Instantiate(appeartext, Canvass.transform);
-            obj.GetComponent<Text>().text = "Tail Spins :" + Spins.ToString("00") + " Secs";
+            popup = Instantiate(appeartext, Canvass.transform);
+            popup.GetComponent<Text>().text = "Tail Spins :" + Spins.ToString("00") + " Secs";
             Spins = 0;
             this.Invoke("kill", 1f);
             IsRotate = false;
@@ -130,20 +130,20 @@ public class carhelper : MonoBehaviour {
 
 
                 
-                   obj = Instantiate(appeartext, Canvass.transform);
+                   popup = Instantiate(appeartext, Canvass.transform);
                GameManager.AirTimeScore += Jumppoints;
 
  
-                obj.GetComponent<Text>().text = "Air Time :" + Jumppoints.ToString();
+                popup.GetComponent<Text>().text = "Air Time :" + Jumppoints.ToString();
                 Jumppoints = 0;
                 this.Invoke("kill", 1f);
                 isjumping = false;
             }
             
-            if (obj != null && !IsInvoking("kill"))
+            if (popup != null && !IsInvoking("kill"))
             {
-                // Queues a kill while a text exists and none is pending; kill removes whatever obj
-                // refers to when it runs.
+                // Queues a kill while a text exists and none is pending; kill removes whatever
+                // popup refers to when it runs.
                 this.Invoke("kill", 3f);
             }
             
@@ -151,6 +151,6 @@ public class carhelper : MonoBehaviour {
     }
     public void kill()
     {
-        Destroy(obj);
+        Destroy(popup);
     }
 }

@@ -19,7 +19,7 @@ public class JobTests
 		PlayerPrefs.DeleteAll();
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		(Time.timeScale, AudioListener.pause, AppPaused.IsShown) = (1, false, false);
-		(GameManager.AirTimeScore, GameManager.Barrels, GameManager.i) = (0, 0, 0);
+		(GameManager.AirTimeScore, GameManager.Barrels, GameManager.wins) = (0, 0, 0);
 	}
 
 	static GameManager Game => Race.game;
