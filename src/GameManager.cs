@@ -233,7 +233,6 @@ public class GameManager : MonoBehaviour{
 		return WWW.EscapeURL(url).Replace("+","%20");
 	}
 	//suggestion mail
-	//1
 	public void MailYEs(){
 		SendEmail ();
 		Mail.SetActive (false);
@@ -242,7 +241,6 @@ public class GameManager : MonoBehaviour{
 	public void MailNo(){
 		Mail.SetActive (false);
 	}
-	//2
 	public void EnjoyingYEs(){
 		EnjoyingGame.SetActive (false);
 		RateUs.SetActive (true);
@@ -253,7 +251,6 @@ public class GameManager : MonoBehaviour{
 		Mail.SetActive (true);
 		Debug.Log ("");
 	}
-	//3
 	public void RateUsYEs(){
 		Application.OpenURL("https://play.google.com/store/apps/details?id=YOUR_APP_ID&hl=en"); 
 		// Setting Rate to 1 stops Win from ever offering the rating prompt again.
